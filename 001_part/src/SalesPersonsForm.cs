@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using OntologyIntegration;
 using FuzzyFramework.Sets;
 using FuzzyFramework.Members;
+using Microsoft.EntityFrameworkCore;
 
 
 namespace AWQuery
@@ -40,7 +41,7 @@ namespace AWQuery
                     commissionPct = s.CommissionPct,
                 };
 
-            this.colSalesPersons = colSalesPersons.AsEnumerable();
+            this.colSalesPersons = colSalesPersons.ToList();
 
             dgwSalesPersons.DataSource = this.colSalesPersons;
             dgwSalesPersons.AllowUserToDeleteRows = false;
@@ -65,6 +66,7 @@ namespace AWQuery
             {
                 var clm = new DataGridViewTextBoxColumn();
                 clm.Name = c.Name;
+                clm.HeaderText = c.Name;
                 clm.DefaultCellStyle.BackColor = Color.LightYellow;
                 dgwSalesPersons.Columns.Add(clm);
 
