@@ -66,7 +66,6 @@ namespace AWQuery
             {
                 var clm = new DataGridViewTextBoxColumn();
                 clm.Name = c.Name;
-                clm.HeaderText = c.Name;
                 clm.DefaultCellStyle.BackColor = Color.LightYellow;
                 dgwSalesPersons.Columns.Add(clm);
 

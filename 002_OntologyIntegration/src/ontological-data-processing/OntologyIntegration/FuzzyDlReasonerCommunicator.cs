@@ -28,10 +28,8 @@ namespace OntologyIntegration
                     foreach (MemberInfo member in individual.Class.IndividualPropertyMembers)
                     {
                         object value = RdfXmlOntologyCommunicator.getMemberValue(member, individual.Object);
-                        if (value is int)
-                            writer.WriteLine(String.Format("(instance {0} (= {1} {2}))", individual.Name, member.Name, RdfXmlOntologyCommunicator.valueToString((int)value)));
-                        else if (value is double)
-                            writer.WriteLine(String.Format("(instance {0} (= {1} {2}))", individual.Name, member.Name, RdfXmlOntologyCommunicator.valueToString((double)value)));
+                        if (value is int || value is double)
+                            writer.WriteLine(String.Format("(instance {0} (= {1} {2}))", individual.Name, member.Name, value is int ? RdfXmlOntologyCommunicator.valueToString((int)value) : RdfXmlOntologyCommunicator.valueToString((double)value)));
                     }
 
                     foreach (Concept concept in ontology.Concepts)
