@@ -30,6 +30,15 @@ namespace Tests
         public object Partner;
 
         [IndividualProperty]
+        public string[] Tags;
+
+        [IndividualProperty]
+        public int[] Counts;
+
+        [IndividualProperty]
+        public object[] Partners;
+
+        [IndividualProperty]
         public FuzzyRelation Size;
     }
 
@@ -97,14 +106,14 @@ namespace Tests
         {
             OntologyIntegrator oi = integrator(String.Format("<owl:NamedIndividual rdf:about=\"{0}Old\"/>", Individuals));
             oi.BackupOntologyWhenModified = true;
-            Item b = new Item { Name = "B", Values = new double[0], Size = new EmptySet(new ContinuousDimension(0, 10)) };
-            oi.UpdateIndividuals(new[] { new Item { Name = "A" }, b });
+            Item b = new Item { Name = "B", Size = new EmptySet(new ContinuousDimension(0, 10)) };
+            oi.UpdateIndividuals(new[] { new Item { Name = "A" }, b, new Item { Name = "C" } });
             oi.UpdateIndividuals(new[] { new Item { Name = "A", Label = "first", Count = 7, Values = new[] { 1.5, 2.5 }, Partner = b, Size = new TrapezoidalSet(new ContinuousDimension(0, 10), 1, 2, 3, 4) } });
             oi.UpdateOntology(true, false);
 
             Graph graph = new Graph();
             new RdfXmlParser().Load(graph, oi.PathToOntology);
-            Assert.Equal(2, oi.Individuals.Count);
+            Assert.Equal(3, oi.Individuals.Count);
             Assert.Equal(new[] { "first" }, objects(graph, "A", "#Label"));
             Assert.Equal(new[] { "7" }, objects(graph, "A", "#Count"));
             Assert.Equal(new[] { "1.5", "2.5" }, objects(graph, "A", "#Values"));
@@ -112,6 +121,7 @@ namespace Tests
             Assert.Contains(Individuals + "SIZETRAPEZOIDALSET1", objects(graph, "A", "#type"));
             Assert.Contains("<Datatype type=\"trapezoidal\" a=\"1\" b=\"2\" c=\"3\" d=\"4\" />", objects(graph, "TrapezoidalSet1", "#fuzzyLabel").Single());
             Assert.Contains("SIZETRAPEZOIDALSET1", oi.Concepts.Select(c => c.Name));
+            Assert.NotEmpty(objects(graph, "C", ""));
             Assert.Empty(objects(graph, "Old", ""));
             Assert.Single(Directory.GetFiles(oi.BackupFolder, "test_*.owl"));
         }

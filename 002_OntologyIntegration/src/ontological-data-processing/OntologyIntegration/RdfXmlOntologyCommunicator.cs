@@ -309,7 +309,7 @@ namespace OntologyIntegration
                     }
                     else
                     {
-                        parsedStringValues = (string[])getMemberValue(member, individual.Object);
+                        parsedStringValues = (string[])getMemberValue(member, individual.Object) ?? new string[] { };
                     }
                 }
                 else if ((adjustedDataType & DataTypes.Integer) > 0)
@@ -321,7 +321,7 @@ namespace OntologyIntegration
                     }
                     else
                     {
-                        int[] terms = (int[])getMemberValue(member, individual.Object);
+                        int[] terms = (int[])getMemberValue(member, individual.Object) ?? new int[] { };
                         parsedStringValues = new string[terms.Length];
                         for (int j = 0; j < terms.Length; j++)
                         {
@@ -339,7 +339,7 @@ namespace OntologyIntegration
                     }
                     else
                     {
-                        double[] terms = (double[])getMemberValue(member, individual.Object);
+                        double[] terms = (double[])getMemberValue(member, individual.Object) ?? new double[] { };
                         parsedStringValues = new string[terms.Length];
 
                         for (int j = 0; j < terms.Length; j++)
@@ -351,6 +351,9 @@ namespace OntologyIntegration
                 else if ((adjustedDataType & DataTypes.FuzzySet) > 0)
                 {
                     FuzzyRelation fs = (FuzzyRelation)getMemberValue(member, individual.Object);
+
+                    if (fs == null)
+                        continue;
 
                     if (fs.Dimensions.Length > 1)
                         throw new OntologyIntegratorException(String.Format("Member {1} Individual {0} returns a fuzzy relation defined against several dimensions. Multidimensional relations are not supported.", individual.Name, member.Name));
@@ -438,7 +441,7 @@ namespace OntologyIntegration
                     }
                     else
                     {
-                        refersTo = (object[])getMemberValue(member, individual.Object);
+                        refersTo = (object[])getMemberValue(member, individual.Object) ?? new object[] { };
                     }
 
                     for (int j = 0; j < refersTo.Length; j++)
