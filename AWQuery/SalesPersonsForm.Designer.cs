@@ -31,7 +31,7 @@ namespace AWQuery
             this.dgwSalesPersons = new System.Windows.Forms.DataGridView();
             this.prbProgress = new System.Windows.Forms.ProgressBar();
             this.lblProgress = new System.Windows.Forms.Label();
-            this.bgwUpodateOntology = new System.ComponentModel.BackgroundWorker();
+            this.bgwUpdateOntology = new System.ComponentModel.BackgroundWorker();
             ((System.ComponentModel.ISupportInitialize)(this.dgwSalesPersons)).BeginInit();
             this.SuspendLayout();
             // 
@@ -59,10 +59,10 @@ namespace AWQuery
             this.lblProgress.TabIndex = 2;
             this.lblProgress.Text = "...";
             // 
-            // bgwUpodateOntology
+            // bgwUpdateOntology
             // 
-            this.bgwUpodateOntology.WorkerReportsProgress = true;
-            this.bgwUpodateOntology.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwUpodateOntology_DoWork);
+            this.bgwUpdateOntology.WorkerReportsProgress = true;
+            this.bgwUpdateOntology.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwUpdateOntology_DoWork);
             // 
             // SalesPersonsForm
             // 
@@ -86,6 +86,6 @@ namespace AWQuery
         private System.Windows.Forms.DataGridView dgwSalesPersons;
         private System.Windows.Forms.ProgressBar prbProgress;
         private System.Windows.Forms.Label lblProgress;
-        private System.ComponentModel.BackgroundWorker bgwUpodateOntology;
+        private System.ComponentModel.BackgroundWorker bgwUpdateOntology;
     }
 }

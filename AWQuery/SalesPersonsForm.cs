@@ -50,14 +50,14 @@ namespace AWQuery
 
             oi.UpdateIndividuals(this.colSalesPersons);
 
-            bgwUpodateOntology.ProgressChanged +=
-                new ProgressChangedEventHandler(bgwUpodateOntology_ProgressChanged);
-            bgwUpodateOntology.RunWorkerCompleted +=
-                new RunWorkerCompletedEventHandler(bgwUpodateOntology_RunWorkerCompleted);
-            bgwUpodateOntology.RunWorkerAsync(this.oi);
+            bgwUpdateOntology.ProgressChanged +=
+                new ProgressChangedEventHandler(bgwUpdateOntology_ProgressChanged);
+            bgwUpdateOntology.RunWorkerCompleted +=
+                new RunWorkerCompletedEventHandler(bgwUpdateOntology_RunWorkerCompleted);
+            bgwUpdateOntology.RunWorkerAsync(this.oi);
         }
 
-        private void bgwUpodateOntology_RunWorkerCompleted(Object sender, RunWorkerCompletedEventArgs e)
+        private void bgwUpdateOntology_RunWorkerCompleted(Object sender, RunWorkerCompletedEventArgs e)
         {
             prbProgress.Visible = false;
             lblProgress.Visible = false;
@@ -87,16 +87,16 @@ namespace AWQuery
 
         private void oi_UpdateOntologyProgressChanged(Object sender, UpdateOntologyProgressChangedEventArgs e)
         {
-            bgwUpodateOntology.ReportProgress(e.ProgressPercentage, e.CurrentOperationDesc);
+            bgwUpdateOntology.ReportProgress(e.ProgressPercentage, e.CurrentOperationDesc);
         }
 
-        private void bgwUpodateOntology_ProgressChanged(Object sender, ProgressChangedEventArgs e)
+        private void bgwUpdateOntology_ProgressChanged(Object sender, ProgressChangedEventArgs e)
         {
             prbProgress.Value = e.ProgressPercentage;
             lblProgress.Text = (String)e.UserState;
         }
 
-        private void bgwUpodateOntology_DoWork(Object sender, DoWorkEventArgs e)
+        private void bgwUpdateOntology_DoWork(Object sender, DoWorkEventArgs e)
         {
             oi.UpdateOntologyProgressChanged += new EventHandler<UpdateOntologyProgressChangedEventArgs>(oi_UpdateOntologyProgressChanged);
             oi.UpdateOntology(false, true);
