@@ -269,8 +269,8 @@ namespace OntologyIntegration
 
         private void serializeIndividual(Individual individual, RdfXmlWriter writer, OntologyIntegrator ontology)
         {
-            Entity classUri = new Entity(String.Format("{0}#{1}", ontology.IndividualsUriBase, individual.Name));
-            writer.Add(new Statement(classUri, new Entity(RDF + "type"), new Entity(OWL + "NamedIndividual")));
+            Entity individualUri = new Entity(String.Format("{0}#{1}", ontology.IndividualsUriBase, individual.Name));
+            writer.Add(new Statement(individualUri, new Entity(RDF + "type"), new Entity(OWL + "NamedIndividual")));
 
             if (!ontology.IgnoreStringAttributes)
             {
@@ -429,7 +429,7 @@ namespace OntologyIntegration
                         _propertyAssignedToFuzzySetConcepts.Add(valueTypeName);
                     }
 
-                    writer.Add(new Statement(classUri, new Entity(RDF + "type"), new Entity(String.Format("{0}#{1}", ontology.IndividualsUriBase, valueTypeName))));
+                    writer.Add(new Statement(individualUri, new Entity(RDF + "type"), new Entity(String.Format("{0}#{1}", ontology.IndividualsUriBase, valueTypeName))));
                 }
                 else if ((adjustedDataType & DataTypes.Object) > 0)
                 {
@@ -455,14 +455,14 @@ namespace OntologyIntegration
                                 throw new OntologyIntegratorException(String.Format("Individual {0} points to Individual \"{1}\" via property {2}. However, the second individual does not exist in the list of defined individuals yet.", individual.Name, refersTo[j].ToString(), member.Name));
                             }
 
-                            writer.Add(new Statement(classUri, propertyName, new Entity(ind.FullName)));
+                            writer.Add(new Statement(individualUri, propertyName, new Entity(ind.FullName)));
                         }
                     }
                 }
 
                 for (int j = 0; j < parsedStringValues.Length; j++)
                     if (!String.IsNullOrEmpty(parsedStringValues[j]))
-                        writer.Add(new Statement(classUri, propertyName, new Literal(parsedStringValues[j], "en", xsdRange)));
+                        writer.Add(new Statement(individualUri, propertyName, new Literal(parsedStringValues[j], "en", xsdRange)));
             }
         }
 
