@@ -400,13 +400,10 @@ namespace OntologyIntegration
                     else
                     {
                         int datatypeId = 0;
-                        string dt;
                         do
                         {
-                            dt = fs.GetType().Name + (++datatypeId).ToString();
-                        } while (_trapezoidalDatatypes.Values.Contains(dt));
-
-                        datatypeName = dt;
+                            datatypeName = fs.GetType().Name + (++datatypeId).ToString();
+                        } while (_trapezoidalDatatypes.Values.Contains(datatypeName));
 
                         defineDatatype(writer, ontology, datatypeName, trapezoid);
                         _trapezoidalDatatypes.Add(trapezoid, datatypeName);
@@ -448,7 +445,7 @@ namespace OntologyIntegration
                     {
                         if (refersTo[j] != null)
                         {
-                            Individual ind = ontology.FindIndividual((object)refersTo[j]);
+                            Individual ind = ontology.FindIndividual(refersTo[j]);
 
                             if (ind == null)
                             {
@@ -584,7 +581,7 @@ namespace OntologyIntegration
 
                 case "FuzzyFramework.FuzzyRelation":
                     adjustedDataType = DataTypes.FuzzySet;
-                    range = "http://www.w3.org/2001/XMLSchema#double";
+                    range = XSD + "double";
                     break;
 
                 default:
