@@ -145,8 +145,8 @@ namespace OntologyIntegration
 
                 public bool Add(Statement assertion)
                 {
-                    if (assertion.Object is Entity && assertion.Predicate.Uri.Equals(RDF + "type") && (assertion.Object as Entity).Uri.Equals(OWL + "Class") && (assertion.Subject as Entity).Uri != null)
-                        _collection.Add(new Concept((assertion.Subject as Entity).Uri, _parent, _index++));
+                    if (assertion.Object is Entity && assertion.Predicate.Uri.Equals(RDF + "type") && (assertion.Object as Entity).Uri.Equals(OWL + "Class") && assertion.Subject.Uri != null)
+                        _collection.Add(new Concept(assertion.Subject.Uri, _parent, _index++));
 
                     return true;
                 }
